@@ -41,6 +41,7 @@ public class GetUtil : ProxyContent.TransferInterface.IGetContent, IDisposable
 
 	public void AnoymousSignIn(string dbLocation)
 	{
+		m_DCDBLocation = dbLocation;
 	}
 
 	public void WASignIn(string knowledgeVault, string remoteHost)
