@@ -157,7 +157,7 @@ public class ContentService : IContentService
 	{
 		Use((content, db) =>
 		{
-			var family = content.Families.Find(f => f.Moniker == familyId);
+			var family = GetFamilyByMoniker(familyId);
 			family.SourceLibraryId = db.Libraries.First(lib => lib.Id == srcLibraryId).LibraryGuid;
 			family.SourceRevisionId = srcRevisionId;
 			family.SourceActive = active;
