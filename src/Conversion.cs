@@ -632,8 +632,9 @@ public class Conversion
 			return null;
 
 		using (var ms = new MemoryStream(Convert.FromBase64String(iconData)))
+		using (var image = new Bitmap(ms))
 		{
-			return new Bitmap(ms);
+			return new Bitmap(image);
 		}
 	}
 
