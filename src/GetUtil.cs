@@ -3,7 +3,6 @@ using Connectivity.Content.Services;
 using Connectivity.Core.DataAccess;
 using Connectivity.Core.Security;
 using Connectivity.Core.Services;
-using DCServerProxies;
 
 namespace DCServerProxies;
 
