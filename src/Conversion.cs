@@ -25,7 +25,7 @@ public class Conversion
 				LibraryGuid = lib.LibraryGuid,
 				CreateDate = lib.CreateDate,
 				CreateUserId = lib.CreateUser,
-				PartitionId = "AI2027",
+				PartitionId = GetUtil.CURRENT_PARTITION,
 			};
 	}
 
