@@ -294,7 +294,7 @@ public class Conversion
 				InternalName = obj.InternalName,
 				IsDomain = obj.IsDomainCategory,
 				LastModDate = obj.LastModified,
-				LastModDateSpecified = !(obj.LastModified == DateTime.MinValue),
+				LastModDateSpecified = obj.LastModified != DateTime.MinValue,
 				Revision = obj.Revision,
 				Subcategories = ServerToClient(obj.Subcategories),
 			};
