@@ -389,8 +389,7 @@ public class Conversion
 		int i = 0;
 		foreach (FamilyAspect obj in objs)
 		{
-			r[i] = ServerToClient(obj, out byte[] data);
-			datas[i] = data;
+			r[i] = ServerToClient(obj, out datas[i]);
 			i++;
 		}
 
